@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+namespace Scrpts.UI.Drag___Drop_System
+{
+    /// <summary>
+    /// A drop slot whose type decides which items it accepts.
+    /// </summary>
+    public class PanelUIExtension : MonoBehaviour
+    {
+        [SerializeField] private Type type;
+        public Type GetType()
+        {
+            return type;
+        }
+        /// <summary>
+        /// Shop and spawner slots accept nothing; any other slot accepts None, Shop, Backpack and
+        /// EditorSpawner items.
+        /// </summary>
+        public bool CanDropObject(Type objectType)
+        {
+            if (objectType == Type.None)
+                return type != Type.Shop && type != Type.EditorSpawner;
+            if (objectType == Type.Shop)
+                return type != Type.Shop && type != Type.EditorSpawner;
+            if (objectType == Type.Backpack)
+                return type != Type.Shop && type != Type.EditorSpawner;
+            return objectType == Type.EditorSpawner && type != Type.EditorSpawner;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Scrpts.UI
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class LaserColorUtility
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Scrpts.UI
+{ 
+    /// <summary>
+    /// Marker component with no members; only its presence on an object matters.
+    /// </summary>
+    public class NonReflectiveObject : MonoBehaviour
+    {
+        
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// dotnet run --project example [-- SCENE]: plays SCENE (0, the menu, by default) and reads a
+    /// player's actions from standard input; the end of the input quits the game.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Host.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+            string line;
+            while (Engine.Running && (line = Console.ReadLine()) != null)
+            {
+                try
+                {
+                    Console.Write(Host.Run(line));
+                }
+                catch (ArgumentException e)
+                {
+                    Console.WriteLine(e.Message);
+                }
+            }
+            if (Engine.Running)
+            {
+                Application.Quit();
+                Engine.Frame();
+            }
+        }
+    }
+}

@@ -14,8 +14,8 @@ namespace Scrpts.UI.Drag___Drop_System
             return type;
         }
         /// <summary>
-        /// Shop and spawner slots accept nothing; any other slot accepts None, Shop, Backpack and
-        /// EditorSpawner items.
+        /// Shop and spawner slots accept nothing; any other slot accepts None, Shop, Backpack, GameGrid
+        /// and EditorSpawner items.
         /// </summary>
         public bool CanDropObject(Type objectType)
         {
@@ -23,7 +23,7 @@ namespace Scrpts.UI.Drag___Drop_System
                 return type != Type.Shop && type != Type.EditorSpawner;
             if (objectType == Type.Shop)
                 return type != Type.Shop && type != Type.EditorSpawner;
-            if (objectType == Type.Backpack)
+            if (objectType == Type.Backpack || objectType == Type.GameGrid)
                 return type != Type.Shop && type != Type.EditorSpawner;
             return objectType == Type.EditorSpawner && type != Type.EditorSpawner;
         }

@@ -326,8 +326,8 @@ namespace Scrpts.Game_Level
             objectUIExtension.OnDrag(null);
             objectUIExtension.OnPointerUp(null);
             yield return new WaitForEndOfFrame();
-            // Set to true for every rebuilt object, whatever the stored Editable flag is.
-            objectUIExtension.EditableObject = true;
+            // Takes the stored Editable flag, so fixed objects stay fixed.
+            objectUIExtension.EditableObject = editableObject;
             yield return new WaitForEndOfFrame();
             // Shop items only record their row type and skip OnDropDown.
             if (type == Scrpts.UI.Drag___Drop_System.Type.Shop)

@@ -29,7 +29,7 @@ namespace Scrpts
                 GridCell newCell = Instantiate(prefab, transform).GetComponent<GridCell>();
 
                 // If is level button get current level and init data
-                int currentLevel = transform.parent.parent.GetSiblingIndex() * 24 + index * cellCount + i;
+                int currentLevel = transform.parent.parent.GetSiblingIndex() * 25 + index * cellCount + i;
 
                 if (newCell.TryGetComponent<UI.LevelButtonRenderer>(out var rend))
                 {

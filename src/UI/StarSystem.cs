@@ -151,12 +151,12 @@ namespace Scrpts.UI
             }
         }
         /// <summary>
-        /// Exact Color equality, so a laser colour off by any channel never matches. None matches
-        /// every colour.
+        /// Exact Color equality, so a laser colour off by any channel never matches. None and
+        /// Rainbow match every colour.
         /// </summary>
         private static bool IsMachingColors(StarType starType, Color laserColor)
         {
-            if (starType == StarType.None)
+            if (starType == StarType.None || starType == StarType.Rainbow)
                 return true;
             if (starType == StarType.Red)
                 return laserColor == Color.red;

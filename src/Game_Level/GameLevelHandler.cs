@@ -211,10 +211,10 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			// Counts every file in the folder and halves the total. For example, 6 files give
-			// indices 0 to 2, and slots from the count upward are left untouched.
-			int files = new DirectoryInfo(DataHandler.GetFolderPath(GameGridPath)).GetFiles().Length / 2;
-			// Zero or one file gives 0 after integer division, so every slot gets a default grid.
+			// Counts every file in the folder, one a level. For example, 3 files give indices 0 to
+			// 2, and slots from the count upward are left untouched.
+			int files = new DirectoryInfo(DataHandler.GetFolderPath(GameGridPath)).GetFiles().Length;
+			// With no file every slot gets a default grid.
 			if (files == 0)
 			{
 				for (int i = 0; i < data.Length; i++)
@@ -275,8 +275,8 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			// Uses the same counting as ReadGridData: half of all files in the Inventory folder.
-			int files = new DirectoryInfo(DataHandler.GetFolderPath(InventoryGridPath)).GetFiles().Length / 2;
+			// Uses the same counting as ReadGridData: every file in the Inventory folder.
+			int files = new DirectoryInfo(DataHandler.GetFolderPath(InventoryGridPath)).GetFiles().Length;
 			if (files == 0)
 			{
 				for (int i = 0; i < data.Length; i++)
@@ -334,8 +334,8 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			// Uses the same counting as ReadGridData: half of all files in the Shop folder.
-			int files = new DirectoryInfo(DataHandler.GetFolderPath(ShopGridPath)).GetFiles().Length / 2;
+			// Uses the same counting as ReadGridData: every file in the Shop folder.
+			int files = new DirectoryInfo(DataHandler.GetFolderPath(ShopGridPath)).GetFiles().Length;
 			if (files == 0)
 			{
 				for (int i = 0; i < data.Length; i++)

@@ -33,6 +33,7 @@ namespace Scrpts.UI
         [SerializeField] private List<StarSystem> stars = new List<StarSystem>();
 
         private LineRenderer lineRenderer;
+        private List<LaserSegment> segments = new List<LaserSegment>();
         [SerializeField] private float laserDistance;
         [SerializeField] private bool IsOnGrid;
         [SerializeField] private bool IsOnInventory;
@@ -152,7 +153,7 @@ namespace Scrpts.UI
         private void OnUpdateLaser(Vector3 _startPos, Vector2 direction, float _laserDistance)
         {
             Ray ray = new Ray(_startPos, direction);
-            Vector2 endPosition = ray.GetPoint(laserDistance);
+            Vector2 endPosition = ray.GetPoint(_laserDistance);
 
             // At most 100 hits are recorded per cast; any beyond that are ignored.
             RaycastHit2D[] raycastHit2DList = new RaycastHit2D[100];
@@ -228,6 +229,7 @@ namespace Scrpts.UI
             }
 
             AddLaserPoint(endPosition);
+            AddLaserSegment(_startPos, endPosition, color);
 
             if (isReflectiveRay)
             {
@@ -265,6 +267,34 @@ namespace Scrpts.UI
             lineRenderer.positionCount += 1;
             lineRenderer.SetPosition(savedPoints.Count, position);
             savedPoints.Add(position);
+        }
+
+        /// <summary>
+        /// Each drawn leg is a segment with a collider along it, drawn in the blended color, so
+        /// other lasers' beams that cross it take its color.
+        /// </summary>
+        private void AddLaserSegment(Vector2 start, Vector2 end, Color color)
+        {
+            // Made at the world origin, so the collider's points are world positions.
+            GameObject segmentObject = new GameObject("LaserSegment", typeof(MeshRenderer), typeof(EdgeCollider2D));
+            segmentObject.transform.SetParent(transform);
+            segmentObject.GetComponent<EdgeCollider2D>().points = new Vector2[] { start, end };
+
+            LaserSegment segment = segmentObject.AddComponent<LaserSegment>();
+            segment.ApplyColor(color, lineRenderer.material);
+            segments.Add(segment);
+        }
+
+        private void RemoveAllSegments()
+        {
+            foreach (LaserSegment segment in segments)
+            {
+                if (segment != null)
+                {
+                    Destroy(segment.gameObject);
+                }
+            }
+            segments.Clear();
         }
 
         private void RemovePoint(int index)
@@ -336,6 +366,7 @@ namespace Scrpts.UI
         private void ClearLaser()
         {
             RemoveAllPoints();
+            RemoveAllSegments();
             RemoveAllMirrors();
             RemoveAllStars();
         }

@@ -87,7 +87,7 @@ namespace Example
             return output;
         }
 
-        private static string F(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
+        private static string F(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", Math.Round(v.x, 2) + 0.0, Math.Round(v.y, 2) + 0.0);
 
         /// <summary>
         /// The object and its active children as a player would see them.

@@ -33,5 +33,25 @@ namespace Tests
             Assert.Equal(100, never.properties.pointsRequiredToUnlock);
             Assert.Equal(ObjectType.None, never.gridData.Rows[4].Cells[7].ObjectType);
         }
+
+        [Fact]
+        public void Reading_all_levels_gives_back_every_level_saved()
+        {
+            GameLevelData[] levels = new GameLevelData[3];
+            for (int i = 0; i < 3; i++)
+            {
+                levels[i] = new GameLevelData();
+                levels[i].shopData.Rows[1].Cells[i].ObjectType = ObjectType.Mirror;
+                GameLevelHandler.SaveData(levels, i);
+            }
+
+            GameLevelData[] read = GameLevelHandler.ReadData();
+
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(ObjectType.Mirror, read[i].shopData.Rows[1].Cells[i].ObjectType);
+            }
+            Assert.Equal(ObjectType.None, read[3].shopData.Rows[1].Cells[3].ObjectType);
+        }
     }
 }

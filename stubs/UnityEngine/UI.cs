@@ -36,7 +36,7 @@ namespace UnityEngine.Events
         /// The host's part: a call set up as a scene's button holds it.
         /// </summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
-            calls.Add(new PersistentCall { target = target, methodName = methodName, objectArgument = argument as Object, argument = argument is Object ? null : Convert.ToString(argument, CultureInfo.InvariantCulture) });
+            calls.Add(new PersistentCall { target = target, methodName = methodName, objectArgument = argument as Object, argument = argument == null || argument is Object ? null : Convert.ToString(argument, CultureInfo.InvariantCulture) });
 
         public void Invoke()
         {

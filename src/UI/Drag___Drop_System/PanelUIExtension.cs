@@ -14,8 +14,8 @@ namespace Scrpts.UI.Drag___Drop_System
             return type;
         }
         /// <summary>
-        /// Shop and spawner slots accept nothing; any other slot accepts None, Shop, Backpack, GameGrid
-        /// and EditorSpawner items.
+        /// Spawner slots accept nothing and shop slots only EditorSpawner items; any other slot
+        /// accepts None, Shop, Backpack, GameGrid and EditorSpawner items.
         /// </summary>
         public bool CanDropObject(Type objectType)
         {

@@ -19,9 +19,10 @@ namespace Example
                 {
                     Console.Write(Host.Run(line));
                 }
-                catch (ArgumentException e)
+                catch (Exception e)
                 {
-                    Console.WriteLine(e.Message);
+                    // A bad action is told; a fault in the game is logged, as the engine logs it.
+                    if (e is ArgumentException) { Console.WriteLine(e.Message); } else { Debug.LogException(e); }
                 }
             }
             if (Engine.Running)

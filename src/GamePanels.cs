@@ -46,8 +46,9 @@ namespace Scrpts
 
         private void Start()
         {
-            // With index already 0, direction 0 shows the first panel and hides the rest.
-            ChangePanel(0);
+            // With index already 0, the direction is the page of 25 levels that holds the last
+            // level, so that page shows, builds its buttons and can select it; the rest are hidden.
+            ChangePanel(Game_Level.Player.Instance.Data.LastLevel / 25);
         }
 
         public void ChangePanel(int direction)

@@ -33,6 +33,8 @@ namespace Scrpts
 
         private void OnSelectCell()
         {
+            // Only a grid cell selects; a drop in the backpack or the shop leaves the grid as it is.
+            if (type == CellType.Free) { return; }
             // The position is the cell's index in its row as x and the row's index as y.
             Vector2Int position = new Vector2Int(transform.GetSiblingIndex(), transform.parent.GetSiblingIndex());
             UpdateUI?.Invoke(position, true);

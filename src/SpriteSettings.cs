@@ -36,9 +36,16 @@ namespace Scrpts
         private void Awake()
         {
             // A second copy arriving with a newly loaded scene removes itself, so only the first
-            // instance spawns tiles and owns the scene-load subscription.
+            // instance owns the scene-load subscription; it spawns its tiles in this scene's
+            // containers, as the old ones went with their scene.
             if (SpriteSettings.Instance != null)
             {
+                SpriteSettings.Instance.gameFieldsTileContainer = gameFieldsTileContainer;
+                SpriteSettings.Instance.gameBackgroundTileContainer = gameBackgroundTileContainer;
+                SpriteSettings.Instance.menuBackgroundTileContainer = menuBackgroundTileContainer;
+                SpriteSettings.Instance.gameGridBackgroundTileContainer = gameGridBackgroundTileContainer;
+                SpriteSettings.Instance.StartCoroutine(SpriteSettings.Instance.SpawnButtonsTiles());
+                SpriteSettings.Instance.UpdateUI();
                 Destroy(gameObject); 
 
                 return;

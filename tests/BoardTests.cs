@@ -77,6 +77,14 @@ namespace Tests
             Assert.Equal("points: 0 \n required: 50", Get<TMPro.TMP_Text>("Canvas/Points").text);
             Assert.DoesNotContain(0, Player.Instance.Data.CompletedLevels);
             Assert.Contains(1, Player.Instance.Data.UnlockedLevels);
+
+            // A lit star deleted gives its reward back.
+            Run("drag Canvas/Backpack/1/1/0 Canvas/Grid/10/6", "wait 0.1");
+            Assert.Equal(50, GameLevel.GetPointsBalance(0));
+            Run("click Canvas/Options/Delete", "wait 0.1");
+            Assert.Equal(0, Find("Canvas/Grid/10/6").transform.childCount);
+            Assert.Equal(0, GameLevel.GetPointsBalance(0));
+            Assert.DoesNotContain(0, Player.Instance.Data.CompletedLevels);
         }
 
         [Fact]
@@ -99,19 +107,27 @@ namespace Tests
         }
 
         [Fact]
-        public void A_beam_that_crosses_another_lasers_beam_takes_a_blend_of_the_colours()
+        public void A_beam_takes_the_blend_of_its_own_colour_with_each_laser_beam_it_crosses_before_its_end()
         {
             GameLevelData level = new GameLevelData();
             Put(level, "Grid", 10, 5, "RedLaser");
-            Put(level, "Grid", 14, 8, "BlueLaser", 90);
-            Put(level, "Grid", 18, 12, "GreenLaser");
+            Put(level, "Grid", 14, 8, "GreenLaser", 90);
+            Put(level, "Grid", 3, 12, "YellowLaser");
+            Put(level, "Grid", 3, 15, "WhiteLaser");
+            Put(level, "Grid", 8, 18, "MagentaLaser", 90);
+            Put(level, "Backpack", 0, 0, "Mirror", editable: true);
             Store(0, level);
             Start(1);
             Run("wait 0.2");
 
-            Color crossed = Get<MeshRenderer>("Canvas/Grid/10/5/0/System/LaserSegment").material.color;
-            Assert.True(crossed.r > 0.5f && crossed.r < 1f && crossed.b > 0f && crossed.g == 0f && crossed.a == 1f, crossed.ToString());
-            Assert.True(Color.green == Get<MeshRenderer>("Canvas/Grid/18/12/0/System/LaserSegment").material.color);
+            Color crossed = new Color(0.5f, 0.5f, 0f, 1f);
+            Assert.True(crossed == Get<MeshRenderer>("Canvas/Grid/10/5/0/System/LaserSegment").material.color);
+            Assert.True(crossed == Get<MeshRenderer>("Canvas/Grid/14/8/0/System/LaserSegment").material.color);
+            Run("drag Canvas/Backpack/0/0/0 Canvas/Grid/20/0", "wait 0.1", "drag Canvas/Grid/20/0/0 Canvas/Grid/20/1", "wait 0.1");
+            Assert.True(crossed == Get<MeshRenderer>("Canvas/Grid/10/5/0/System/LaserSegment").material.color);
+            Assert.True(crossed == Get<MeshRenderer>("Canvas/Grid/14/8/0/System/LaserSegment").material.color);
+            Assert.Equal("(2.00, 7.00) (4.70, 7.00)", Beam("Canvas/Grid/3/12/0/System"));
+            Assert.True(Color.yellow == Get<MeshRenderer>("Canvas/Grid/3/12/0/System/LaserSegment").material.color);
         }
 
         [Fact]
@@ -119,21 +135,32 @@ namespace Tests
         {
             GameLevelData level = new GameLevelData();
             Put(level, "Backpack", 0, 0, "Mirror", editable: true);
-            Put(level, "Backpack", 0, 1, "Mirror", editable: true);
+            Put(level, "Backpack", 0, 1, "RedLaser", editable: true);
+            Put(level, "Backpack", 0, 2, "Mirror", editable: true);
             Store(0, level);
             Start(1);
             Run("wait 0.2");
 
-            Run("drag Canvas/Backpack/0/1/0 Canvas/Grid/2/2", "drag Canvas/Backpack/0/0/0 Canvas/Grid/3/4", "drag Canvas/Grid/3/4/0 Canvas/Grid/3/6");
+            Run("drag Canvas/Backpack/0/1/0 Canvas/Grid/1/2", "drag Canvas/Backpack/0/0/0 Canvas/Grid/3/4", "drag Canvas/Grid/3/4/0 Canvas/Grid/3/6");
             Assert.Equal(ObjectType.Mirror, Stored("Grid", 3, 6).ObjectType);
             Assert.Equal(ObjectType.None, Stored("Grid", 3, 4).ObjectType);
             Assert.Equal(ObjectType.None, Stored("Backpack", 0, 0).ObjectType);
             Assert.True(Get<Image>("Canvas/Grid/3/6/0").enabled);
-            Assert.False(Get<Image>("Canvas/Grid/2/2/0").enabled);
+            Assert.False(Get<Image>("Canvas/Grid/1/2/0").enabled);
 
-            Run("drag Canvas/Grid/3/6/0 Canvas/Shop/0/0");
+            // A drop in the backpack's cell (2, 1) selects nothing on the grid.
+            Run("drag Canvas/Backpack/0/2/0 Canvas/Backpack/1/2");
+            Assert.False(Get<Image>("Canvas/Grid/1/2/0").enabled);
+            Assert.True(Get<Image>("Canvas/Grid/3/6/0").enabled);
+
+            Run("drag Canvas/Grid/1/2/0 Canvas/Shop/0/0", "wait 0.1");
             Assert.Equal(0, Find("Canvas/Shop/0/0").transform.childCount);
-            Assert.Equal(1, Find("Canvas/Grid/3/6").transform.childCount);
+            Assert.Equal("(-8.00, 9.00) (12.00, 9.00)", Beam("Canvas/Grid/1/2/0/System"));
+            Assert.Equal(ObjectType.Laser, Stored("Grid", 1, 2).ObjectType);
+
+            Run("drag Canvas/Grid/1/2/0 Canvas/Grid/1/8");
+            Assert.Equal(0, Find("Canvas/Grid/1/2").transform.childCount);
+            Assert.Equal(ObjectType.Laser, Stored("Grid", 1, 8).ObjectType);
         }
 
         [Fact]
@@ -159,35 +186,44 @@ namespace Tests
             Put(level, "Grid", 10, 2, "RedLaser");
             Put(level, "Grid", 10, 6, "RedStar");
             Put(level, "Shop", 0, 0, "Mirror", editable: true);
+            Put(level, "Shop", 1, 2, "Mirror", editable: true);
             Store(0, level);
             Start(1);
             Run("wait 0.2");
             Assert.Equal(50, GameLevel.GetPointsBalance(0));
 
-            Run("drag Canvas/Shop/0/0/0 Canvas/Backpack/1/1");
+            Run("drag Canvas/Shop/1/2/0 Canvas/Backpack/1/1");
             Assert.Equal(40, GameLevel.GetPointsBalance(0));
-            Assert.Equal(1, Find("Canvas/Shop/0/0").transform.childCount);
+            Assert.Equal(1, Find("Canvas/Shop/1/2").transform.childCount);
             Assert.Equal(ObjectType.Mirror, Stored("Backpack", 1, 1).ObjectType);
+            Assert.Equal(ObjectType.Mirror, Stored("Shop", 0, 0).ObjectType);
+            Assert.Equal(ObjectType.Mirror, Stored("Shop", 1, 2).ObjectType);
 
             Run("drag Canvas/Backpack/1/1/0 Canvas/Shop/2/2");
             Assert.Equal(50, GameLevel.GetPointsBalance(0));
             Assert.Equal(0, Find("Canvas/Backpack/1/1").transform.childCount);
-            Assert.Equal(1, Find("Canvas/Shop/0/0").transform.childCount);
+            Assert.Equal(1, Find("Canvas/Shop/1/2").transform.childCount);
         }
 
         [Fact]
-        public void Too_few_points_refuse_a_shop_item_with_a_message()
+        public void Too_few_points_refuse_a_shop_item_with_a_message_and_the_shop_keeps_its_stock()
         {
             GameLevelData level = new GameLevelData();
-            Put(level, "Shop", 0, 0, "Mirror", editable: true);
+            level.properties.starValues[StarType.Red] = 10;
+            Put(level, "Grid", 10, 2, "RedLaser");
+            Put(level, "Grid", 10, 6, "RedStar");
+            Put(level, "Shop", 1, 2, "Mirror", editable: true);
             Store(0, level);
             Start(1);
             Run("wait 0.2");
 
-            Run("drag Canvas/Shop/0/0/0 Canvas/Backpack/1/1");
+            // The copy left behind by a purchase is refused in its turn.
+            Run("drag Canvas/Shop/1/2/0 Canvas/Backpack/1/1", "drag Canvas/Shop/1/2/0 Canvas/Backpack/1/2");
             Assert.Equal("Nie Masz Wystarczająco Pieniędzy", Get<TMPro.TMP_Text>("Message(Clone)/Panel/Text").text);
-            Assert.Equal(0, Find("Canvas/Backpack/1/1").transform.childCount);
+            Assert.Equal(0, Find("Canvas/Backpack/1/2").transform.childCount);
+            Assert.Equal(1, Find("Canvas/Shop/1/2").transform.childCount);
             Assert.Equal(0, GameLevel.GetPointsBalance(0));
+            Assert.Equal(ObjectType.Mirror, Stored("Shop", 1, 2).ObjectType);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void Level_buttons_show_progress_and_a_locked_level_is_refused_in_play()
         {
-            PlayerHandler.SaveData(new PlayerData { UnlockedLevels = { 1, 2 }, CompletedLevels = { 0 }, LastLevel = 1 });
+            PlayerHandler.SaveData(new PlayerData { UnlockedLevels = { 1, 2, 27 }, CompletedLevels = { 0, 26 }, LastLevel = 1 });
             Start(1);
             Run("wait 0.2");
 
@@ -24,7 +24,12 @@ namespace Tests
             Assert.True(Title(2).color == Color.yellow);
             Assert.True(Title(3).color == Color.red);
 
-            Run($"click {Button(3)}");
+            Run("click Canvas/Levels/Next", "wait 0.1");
+            Assert.True(Title(26).color == Color.green);
+            Assert.True(Title(27).color == Color.yellow);
+            Assert.True(Title(28).color == Color.red);
+
+            Run($"click {Button(28)}", $"click {Button(3)}");
             Assert.Equal(1, Level.GameLevelIndex);
             Run($"click {Button(2)}");
             Assert.Equal(2, Level.GameLevelIndex);
@@ -38,14 +43,18 @@ namespace Tests
             Run("wait 0.2", "click Canvas/Levels/Next", "wait 0.1");
 
             Assert.Equal("26", Title(25).text);
+            Assert.True(Title(25).color == Color.yellow);
             Run($"click {Button(49)}");
             Assert.Equal(49, Level.GameLevelIndex);
             Assert.True(Title(49).color == Color.white);
 
             Run("click Canvas/Levels/Previous", "click Canvas/Levels/Previous", "wait 0.1");
             Assert.Equal("000", Title(999).text);
-            Run($"click {Button(999)}");
+            Run($"click {Button(999)}", "click Canvas/Options/RequiredUp", "wait 0.1");
             Assert.Equal(999, Level.GameLevelIndex);
+            Assert.Equal("points: 0 \n required: 110", Get<TMP_Text>("Canvas/Points").text);
+            Run($"click {Button(998)}", "wait 0.1");
+            Assert.Equal("points: 0 \n required: 110", Get<TMP_Text>("Canvas/Points").text);
         }
 
         [Fact]

@@ -11,14 +11,21 @@ namespace Tests
     public class MenuTests : Play
     {
         [Fact]
-        public void New_game_starts_at_the_first_level_and_continue_at_the_last()
+        public void New_game_starts_at_the_first_level_and_continue_at_the_last_on_its_page()
         {
-            PlayerHandler.SaveData(new PlayerData { UnlockedLevels = { 1, 2 }, LastLevel = 2 });
+            PlayerHandler.SaveData(new PlayerData { UnlockedLevels = { 30 }, LastLevel = 30 });
+            GameLevelData level = new GameLevelData();
+            Put(level, "Grid", 4, 4, "Mirror");
+            Store(30, level);
             Start(0);
 
             Run("click Canvas/Continue", "wait 0.2");
             Assert.Equal(1, Scene);
-            Assert.Equal(2, Level.GameLevelIndex);
+            Assert.Equal(30, Level.GameLevelIndex);
+            Assert.Equal(1, Find("Canvas/Grid/4/4").transform.childCount);
+            Assert.True(Find("Canvas/Levels/LevelButtons/1").activeSelf);
+            Assert.True(Get<TMP_Text>(Button(30) + "/Title").color == Color.white);
+            Assert.Equal("points: 0 \n required: 100", Get<TMP_Text>("Canvas/Points").text);
 
             Run("click Canvas/Options/Leave", "click Canvas/NewGame", "wait 0.2");
             Assert.Equal(1, Scene);
@@ -97,6 +104,14 @@ namespace Tests
             Assert.Equal("Grid background 1", Get<SpriteRenderer>("GridBackground").sprite.name);
             Run("wait 1");
             Assert.Equal("Field 1", Get<Image>("Canvas/Grid/0/0").sprite.name);
+
+            // Back in the menu the skins are listed again, the choice kept.
+            Run("click Canvas/Options/Leave", "wait 0.2", "click Canvas/OpenSkins");
+            Assert.Equal(2, Find("Canvas/Skins/MenuBackgrounds").transform.childCount);
+            Assert.True(Get<Image>("Canvas/Skins/MenuBackgrounds/1").enabled);
+            Run("click Canvas/Skins/MenuBackgrounds/0", "wait 1");
+            Assert.False(Get<Image>("Canvas/Skins/MenuBackgrounds/1").enabled);
+            Assert.Equal("Menu background 1", Get<Image>("Canvas/Background").sprite.name);
         }
 
         [Fact]

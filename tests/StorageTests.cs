@@ -35,23 +35,28 @@ namespace Tests
         }
 
         [Fact]
-        public void Reading_all_levels_gives_back_every_level_saved()
+        public void Reading_all_levels_gives_back_every_level_saved_across_gaps_in_the_numbering()
         {
-            GameLevelData[] levels = new GameLevelData[3];
-            for (int i = 0; i < 3; i++)
+            int[] saved = { 0, 2, 5 };
+            GameLevelData[] levels = new GameLevelData[6];
+            foreach (int i in saved)
             {
                 levels[i] = new GameLevelData();
+                levels[i].gridData.Rows[i].Cells[1].ObjectType = ObjectType.Laser;
+                levels[i].inventoryData.Rows[0].Cells[i].ObjectType = ObjectType.Star;
                 levels[i].shopData.Rows[1].Cells[i].ObjectType = ObjectType.Mirror;
                 GameLevelHandler.SaveData(levels, i);
             }
 
             GameLevelData[] read = GameLevelHandler.ReadData();
 
-            for (int i = 0; i < 3; i++)
+            foreach (int i in saved)
             {
+                Assert.Equal(ObjectType.Laser, read[i].gridData.Rows[i].Cells[1].ObjectType);
+                Assert.Equal(ObjectType.Star, read[i].inventoryData.Rows[0].Cells[i].ObjectType);
                 Assert.Equal(ObjectType.Mirror, read[i].shopData.Rows[1].Cells[i].ObjectType);
             }
-            Assert.Equal(ObjectType.None, read[3].shopData.Rows[1].Cells[3].ObjectType);
+            Assert.Equal(ObjectType.None, read[1].shopData.Rows[1].Cells[1].ObjectType);
         }
     }
 }

@@ -413,7 +413,8 @@ namespace Scrpts.Game_Level
 
         private int OnGetPointsRequiredToUnlock(int indexOffset = 0) 
         {
-            int indexLevel = this.GameLevelIndex + indexOffset;
+            // The last level has no next one, so it answers with its own requirement.
+            int indexLevel = Math.Min(this.GameLevelIndex + indexOffset, this.GameLevelDatas.Length - 1);
             if (DataIsNull(this.GameLevelDatas[indexLevel])) 
             {
                 this.GameLevelDatas[indexLevel] = GameLevelHandler.ReadData(indexLevel);
@@ -443,7 +444,8 @@ namespace Scrpts.Game_Level
         /// </summary>
         private void OnHitStarHandler(int rewardPoints) 
         {
-            if (this.GameLevelIndex >= 1000) { return; }
+            // The last level, index 999, has no next level to unlock.
+            if (this.GameLevelIndex >= 999) { return; }
             ChangePointsBalance(rewardPoints);
             if (GetPointsBalance() >= GetPointsRequiredToUnlock(1))
             {
@@ -467,7 +469,8 @@ namespace Scrpts.Game_Level
 
         /// <summary>
         /// Empties the stored cell that an object was removed from. Only the first true flag is
-        /// used, checked in the order grid, backpack, shop.
+        /// used, checked in the order grid, backpack; a shop item taken leaves a copy in its slot,
+        /// so a stored shop cell is kept.
         /// </summary>
         private void ClearAt(Vector2Int Position, bool IsOnGrid, bool IsOnInventory, bool IsOnShop) 
         {
@@ -477,7 +480,6 @@ namespace Scrpts.Game_Level
 
             GameInventoryData inventoryData = gameLevelData.inventoryData;
             GameGridData gridData = gameLevelData.gridData;
-            GameShopData shopData = gameLevelData.shopData;
 
             CellData cellData = null;
             if (IsOnGrid)
@@ -488,11 +490,7 @@ namespace Scrpts.Game_Level
             {
                 cellData = inventoryData.Rows[Position.y].Cells[Position.x];
             }
-            else if (IsOnShop)
-            {
-                cellData = shopData.Rows[Position.y].Cells[Position.x];
-            }
-            // With no location flag set there is no cell to clear.
+            // With no grid or backpack flag set there is no cell to clear.
             if (cellData == null) { return; }
             cellData.ObjectType = ObjectType.None;
             cellData.MirrorObject = null;

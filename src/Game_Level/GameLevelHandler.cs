@@ -211,8 +211,8 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			// Counts every file in the folder, one a level. For example, 3 files give indices 0 to
-			// 2, and slots from the count upward are left untouched.
+			// Counts every file in the folder, one a level. The game saves only the levels it
+			// opens, so the numbering has gaps and every slot is looked up.
 			int files = new DirectoryInfo(DataHandler.GetFolderPath(GameGridPath)).GetFiles().Length;
 			// With no file every slot gets a default grid.
 			if (files == 0)
@@ -224,7 +224,7 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			for (int i = 0; i < files; i++)
+			for (int i = 0; i < data.Length; i++)
 			{
 				string fileName = $"{GameGridBaseFileName}_{i}.json";
 				string path = DataHandler.GetPath(GameGridPath, fileName);
@@ -286,7 +286,7 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			for (int i = 0; i < files; i++)
+			for (int i = 0; i < data.Length; i++)
 			{
 				string fileName = $"{InventoryGridBaseFileName}_{i}.json";
 				string path = DataHandler.GetPath(InventoryGridPath, fileName);
@@ -345,7 +345,7 @@ namespace Scrpts.Game_Level
 				return;
 			}
 
-			for (int i = 0; i < files; i++)
+			for (int i = 0; i < data.Length; i++)
 			{
 				string fileName = $"{ShopGridBaseFileName}_{i}.json";
 				string path = DataHandler.GetPath(ShopGridPath, fileName);

@@ -210,6 +210,8 @@ namespace Scrpts.UI
             List<LaserSegment> colorEffectSegments = new List<LaserSegment>();
             for (int i = 0; i < numHits; i++)
             {
+                // Only what lies before the leg's end, the stop or mirror found above, is crossed.
+                if (raycastHit2DList[i].collider == newHit.collider) { break; }
                 // Segments of other lasers on the path blend their color in; this laser's own
                 // segments are ignored.
                 if (raycastHit2DList[i].collider.TryGetComponent(out LaserSegment laserSegment) && laserSegment.transform.parent.gameObject != gameObject)
@@ -222,9 +224,10 @@ namespace Scrpts.UI
 
             foreach (LaserSegment laserSegment in colorEffectSegments)
             {
-                // Halving with each segment makes later segments weigh more: after two, the first
-                // holds a quarter and the second half.
-                color = Color.Lerp(color, laserSegment.segmentColor, 0.5f);
+                // Each crossed segment blends in its own laser's color, not its blended one, so the
+                // beams do not feed back into each other. Halving with each segment makes later
+                // segments weigh more: after two, the first holds a quarter and the second half.
+                color = Color.Lerp(color, laserSegment.transform.parent.GetComponent<LineRenderer>().material.color, 0.5f);
                 color.a = 1f;
             }
 
@@ -340,12 +343,10 @@ namespace Scrpts.UI
         {
             for (int i = 0; i < stars.Count; i++)
             {
-                if (stars[i] != null)
-                {
-                    // The stars are released with this laser's color, the one OnHitStar sent.
-                    Color color = lineRenderer.material.color;
-                    stars[i].OnStopHitStar(color);
-                }
+                // A star destroyed since it was lit is released too, so its reward is taken back.
+                // The stars are released with this laser's color, the one OnHitStar sent.
+                Color color = lineRenderer.material.color;
+                stars[i].OnStopHitStar(color);
             }
             stars.Clear();
         }

@@ -74,6 +74,8 @@ namespace Scrpts.UI
             string leveTitle = level < 1000 ? $"{level}" : $"{"000"}";
 
             buttonLevelTitleText.text = leveTitle;
+            // A page's buttons are made when it is first shown, so each takes its colour at once.
+            UpdateButton(Player.Instance.Data.LastLevel);
         }
 
         public void ShowIndex()

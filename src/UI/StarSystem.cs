@@ -50,8 +50,9 @@ namespace Scrpts.UI
         }
         private void OnDestroy()
         {
+            // OnStopHitStar stays, so a laser that lit this star takes its reward back after it
+            // is gone.
             OnHitStar -= OnHitStarHandler;
-            OnStopHitStar -= OnStopHitStarHandler;
             OnDropDown -= SaveStarData;
             OnDropDown -= DropDownHandler;
             OnPickUp -= RemoveStarData;

@@ -102,7 +102,8 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Time.fixedDeltaTime;
-            foreach (MonoBehaviour behaviour in Live(false)) { behaviour.started = true; Send(behaviour, "Start"); }
+            // An object destroyed before its first frame gets no Start.
+            foreach (MonoBehaviour behaviour in Live(false).Where(b => !Doomed(b.gameObject))) { behaviour.started = true; Send(behaviour, "Start"); }
             foreach (MonoBehaviour behaviour in Live(true)) { Send(behaviour, "FixedUpdate"); }
             Serve(c => c.wait is WaitForFixedUpdate);
             foreach (MonoBehaviour behaviour in Live(true)) { Send(behaviour, "Update"); }

@@ -37,6 +37,8 @@ namespace Scrpts.UI.Drag___Drop_System
         }
         public virtual void OnPointerDown(PointerEventData eventData = null)
         {
+            // Set first, so an item whose purchase is refused goes back to its own slot.
+            lastParent = transform.parent;
             // A null eventData, from calls made in code, skips cloning and charging.
             if (type == Type.Shop || type == Type.EditorSpawner)
                 if (eventData != null)
@@ -65,7 +67,6 @@ namespace Scrpts.UI.Drag___Drop_System
             // Raycasts are switched off so the dragged image doesn't block pointer hits on panels
             // under it.
             _image.raycastTarget = false;
-            lastParent = transform.parent;
             transform.SetParent(canvas);
         }
         public virtual void OnDrag(PointerEventData eventData = null)
@@ -108,12 +109,14 @@ namespace Scrpts.UI.Drag___Drop_System
                     }
                 }
                 TargetPanel = cachedPanel.transform;
-                ActuallyRowType = cachedPanel.CanDropObject(type) ? cachedPanel.GetType() : Type.None;
+                // Over a slot that refuses it, a copy is given back (None, so it is not stored) and
+                // any other object goes back to the row it came from.
+                ActuallyRowType = cachedPanel.CanDropObject(type) ? cachedPanel.GetType() : IsClone ? Type.None : type;
             }
             else
             {
                 TargetPanel = null;
-                ActuallyRowType = Type.None;
+                ActuallyRowType = type;
             }
         }
         public virtual void OnPointerUp(PointerEventData eventData = null)
@@ -126,9 +129,10 @@ namespace Scrpts.UI.Drag___Drop_System
                 PanelUIExtension cachedPanel=TargetPanel.GetComponent<PanelUIExtension>();
                 if (!cachedPanel.CanDropObject(type))
                     parent = lastParent;
-                // Type becomes the panel's type even when the drop is refused, so a rejected shop
-                // item reads as a shop item.
-                type = cachedPanel.GetType();
+                // A copy refused by a shop or spawner slot takes that slot's type, so it is given
+                // back below; any other refused object keeps its own type.
+                if (parent == TargetPanel || IsClone)
+                    type = cachedPanel.GetType();
             }
             
             if (parent == lastParent)

@@ -51,9 +51,9 @@ namespace Scrpts
                 {
                     star.transform.eulerAngles = new Vector3(star.transform.eulerAngles.x, star.transform.eulerAngles.y, star.transform.eulerAngles.z + Time.fixedDeltaTime * 25 * 5);
 
-                    // One pass counts only when z comes within a single fixed step of 30 degrees,
-                    // which can happen once per turn.
-                    if (Math.Abs(star.transform.eulerAngles.z - 30) < Time.fixedDeltaTime)
+                    // One pass counts when z comes within half a fixed step of 30 degrees, which
+                    // happens once per turn whatever the start angle.
+                    if (Math.Abs(star.transform.eulerAngles.z - 30) <= Time.fixedDeltaTime * 25 * 5 / 2)
                     {
                         countOfStarRotation++;
                     }

@@ -72,6 +72,8 @@ namespace Tests
         {
             Start(0);
             LineRenderer beam = Get<LineRenderer>("MenuAnimation/Emitter");
+            // A start angle off the spin's 2.5 degree steps counts its turns as well.
+            Find("MenuAnimation/Star").transform.eulerAngles = new Vector3(0, 0, 31);
 
             Run("wait 1.4");
             Assert.Equal(3, beam.positionCount);

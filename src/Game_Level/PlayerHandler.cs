@@ -18,10 +18,10 @@ namespace Scrpts.Game_Level
 		public static void SaveData(this PlayerData data)
 		{
 			// Writes the single player file, Player/PlayerData.json.
-			SaveGridData(data);
+			SavePlayerData(data);
 		}
 
-		private static void SaveGridData(PlayerData data)
+		private static void SavePlayerData(PlayerData data)
 		{
 			if (!DataHandler.FileExist(DataHandler.GetFolderPath(PlayerDataPath)))
 			{
@@ -30,7 +30,7 @@ namespace Scrpts.Game_Level
 
 			string fileName = $"{PlayerDataFileName}.json";
 			string path = DataHandler.GetPath(PlayerDataPath, fileName);
-			// Serialized with JsonUtility, including both level lists. ReadGridData must parse
+			// Serialized with JsonUtility, including both level lists. ReadPlayerData must parse
 			// with the same serializer.
 			string jsonData = JsonUtility.ToJson(data);
 			File.WriteAllText(path, jsonData);
@@ -46,12 +46,12 @@ namespace Scrpts.Game_Level
 			// The passed-in value is discarded. The loaded data comes back only through
 			// readedData, so callers must use the out value.
 			playerData = new PlayerData();
-			ReadGridData(ref playerData);
+			ReadPlayerData(ref playerData);
 
 			readedData = playerData;
 		}
 
-		private static void ReadGridData(ref PlayerData data)
+		private static void ReadPlayerData(ref PlayerData data)
 		{
 			if (!DataHandler.FileExist(DataHandler.GetFolderPath(PlayerDataPath)))
 			{

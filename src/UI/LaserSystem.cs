@@ -138,10 +138,10 @@ namespace Scrpts.UI
 
             AddLaserPoint(StartPosition);
 
-            // Despite the name, this is the x component; 90 degrees gives the direction (0, 1).
-            float radians = Mathf.Cos(Mathf.Deg2Rad * DegresDirection);
+            // 90 degrees gives the direction (0, 1).
+            float x = Mathf.Cos(Mathf.Deg2Rad * DegresDirection);
             float y = Mathf.Sin(Mathf.Deg2Rad * DegresDirection);
-            Vector2 direction = new Vector2(radians, y);
+            Vector2 direction = new Vector2(x, y);
 
             OnUpdateLaser(StartPosition, direction, laserDistance);
         }
@@ -374,14 +374,14 @@ namespace Scrpts.UI
 
         private void DropDownHandler()
         {
-            StartCoroutine(OnDropDownMirrorDelayed());
+            StartCoroutine(OnDropDownLaserDelayed());
         }
 
         /// <summary>
         /// Waits for the end of the frame and then a physics step, so colliders have moved before
         /// other lasers recast.
         /// </summary>
-        private IEnumerator OnDropDownMirrorDelayed()
+        private IEnumerator OnDropDownLaserDelayed()
         {
             yield return new WaitForEndOfFrame();
             yield return new WaitForFixedUpdate();

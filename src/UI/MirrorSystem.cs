@@ -61,9 +61,9 @@ namespace Scrpts.UI
         {
             // Flags are read off the parent every frame, so they lag one frame behind a reparent
             // and at most one of them is true.
-            IsOnGrid = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gridCell) && gridCell.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.GameGrid;
-            IsOnInventory = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gameInventory) && gameInventory.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Backpack;
-            IsOnShop = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gameShop) && gameShop.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Shop;
+            IsOnGrid = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gridExtension) && gridExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.GameGrid;
+            IsOnInventory = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension inventoryExtension) && inventoryExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Backpack;
+            IsOnShop = transform.parent.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension shopExtension) && shopExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Shop;
         }
         private void DropDownHandler() => StartCoroutine(OnDropDownMirrorDelayed());
         private IEnumerator OnDropDownMirrorDelayed()

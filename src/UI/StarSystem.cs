@@ -63,9 +63,9 @@ namespace Scrpts.UI
         {
             // Reads the renderer's own ObjectUIExtension, unlike MirrorSystem which reads its
             // parent.
-            IsOnGrid = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gridCell) && gridCell.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.GameGrid;
-            IsOnInventory = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gameInventory) && gameInventory.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Backpack;
-            IsOnShop = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gameShop) && gameShop.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Shop;
+            IsOnGrid = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension gridExtension) && gridExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.GameGrid;
+            IsOnInventory = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension inventoryExtension) && inventoryExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Backpack;
+            IsOnShop = StarRenderer.TryGetComponent<ObjectUIExtension>(out ObjectUIExtension shopExtension) && shopExtension.ActuallyRowType == Scrpts.UI.Drag___Drop_System.Type.Shop;
         }
         private void FixedUpdate()
         {
@@ -84,8 +84,8 @@ namespace Scrpts.UI
                 transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0);
         }
         private void OnUpdatePosition(Vector2 position) => transform.position = position;
-        private void DropDownHandler() => StartCoroutine(OnDropDownMirrorDelayed());
-        private System.Collections.IEnumerator OnDropDownMirrorDelayed()
+        private void DropDownHandler() => StartCoroutine(OnDropDownStarDelayed());
+        private System.Collections.IEnumerator OnDropDownStarDelayed()
         {
             yield return new WaitForEndOfFrame();
             yield return new WaitForFixedUpdate();

@@ -53,8 +53,7 @@ namespace Scrpts
             }
 
             TMP_Text textMeshPro = button.transform.GetChild(0).GetComponent<TMP_Text>();
-            double _degrees = degrees;
-            textMeshPro.text = string.Format("{0}", _degrees);
+            textMeshPro.text = string.Format("{0}", degrees);
         }
 
         private void ChangeObjectRotation(int direction, double degrees, GameObject button)

@@ -35,9 +35,8 @@ namespace Scrpts.Game_Level
 		/// <returns>The combined path.</returns>
 		public static string GetPath(string folder, string fileName)
 		{
-			string path = Path;
-			Debug.Log(path);
-			return System.IO.Path.Combine(path, folder, fileName) ?? "";
+			Debug.Log(Path);
+			return System.IO.Path.Combine(Path, folder, fileName) ?? "";
 		}
 
 		/// <summary>
@@ -47,9 +46,8 @@ namespace Scrpts.Game_Level
 		/// <returns>The combined path.</returns>
 		public static string GetFolderPath(string folder)
 		{
-			string path = Path;
-			Debug.Log(path);
-			return System.IO.Path.Combine(path, folder) ?? "";
+			Debug.Log(Path);
+			return System.IO.Path.Combine(Path, folder) ?? "";
 		}
 	}
 }

@@ -417,7 +417,7 @@ namespace Scrpts.UI
 
             Color color = lineRenderer.material.color;
 
-            bool EditableObject = (pickerTransform.GetComponent<ObjectUIExtension>()).EditableObject;
+            bool EditableObject = pickerTransform.GetComponent<ObjectUIExtension>().EditableObject;
 
             SaveData?.Invoke(indexID, position, direction, color, EditableObject, IsOnGrid, IsOnInventory, IsOnShop);
 
@@ -435,13 +435,7 @@ namespace Scrpts.UI
                 return;
             }
 
-            Transform pickerTransform = transform.parent;
-
-            Transform pickerParent = pickerTransform.parent;
-
-            Vector2Int indexID = LastPosition;
-
-            RemoveData?.Invoke(indexID, IsOnGrid, IsOnInventory, IsOnShop);
+            RemoveData?.Invoke(LastPosition, IsOnGrid, IsOnInventory, IsOnShop);
         }
     }
 }

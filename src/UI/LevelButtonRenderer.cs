@@ -71,7 +71,7 @@ namespace Scrpts.UI
             int level = index + 1;
 
             // Titles from level 1000 up are shown as "000".
-            string leveTitle = level < 1000 ? $"{level}" : $"{"000"}";
+            string leveTitle = level < 1000 ? $"{level}" : "000";
 
             buttonLevelTitleText.text = leveTitle;
             // A page's buttons are made when it is first shown, so each takes its colour at once.

@@ -87,9 +87,8 @@ namespace Scrpts.UI
                 Vector2Int position = new Vector2Int(parentOfParent.GetSiblingIndex(), parentOfParent.parent.GetSiblingIndex());
                 Vector3 cachedPosition = parent.position;
                 Vector3 cachedRotation = parent.rotation.eulerAngles;
-                MirrorType cachedType = MirrorType;
                 bool cachedEditableMode = parent.GetComponent<ObjectUIExtension>().EditableObject;
-                SaveData?.Invoke(position, cachedPosition, cachedRotation, cachedType, cachedEditableMode, IsOnGrid, IsOnInventory, IsOnShop);
+                SaveData?.Invoke(position, cachedPosition, cachedRotation, MirrorType, cachedEditableMode, IsOnGrid, IsOnInventory, IsOnShop);
                 // Kept so a later pick-up removes the entry under the cell it was saved at.
                 LastPosition = position;
             }
@@ -100,8 +99,7 @@ namespace Scrpts.UI
             {
                 // Uses the last saved cell, not the current hierarchy, because the object is
                 // already being moved.
-                Vector2Int cachedPosition = LastPosition;
-                RemoveData?.Invoke(cachedPosition, IsOnGrid, IsOnInventory, IsOnShop);
+                RemoveData?.Invoke(LastPosition, IsOnGrid, IsOnInventory, IsOnShop);
             }
         }
     }

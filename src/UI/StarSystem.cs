@@ -147,8 +147,7 @@ namespace Scrpts.UI
         {
             if (IsOnGrid || IsOnInventory || IsOnShop)
             {
-                Vector2Int cachedPosition = LastPosition;
-                RemoveData?.Invoke(cachedPosition, IsOnGrid, IsOnInventory, IsOnShop);
+                RemoveData?.Invoke(LastPosition, IsOnGrid, IsOnInventory, IsOnShop);
             }
         }
         /// <summary>

@@ -444,8 +444,8 @@ namespace Scrpts.Game_Level
         /// </summary>
         private void OnHitStarHandler(int rewardPoints) 
         {
-            // The last level, index 999, has no next level to unlock.
-            if (this.GameLevelIndex >= 999) { return; }
+            // The last level has no next level to unlock.
+            if (this.GameLevelIndex >= this.GameLevelDatas.Length - 1) { return; }
             ChangePointsBalance(rewardPoints);
             if (GetPointsBalance() >= GetPointsRequiredToUnlock(1))
             {

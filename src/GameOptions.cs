@@ -28,7 +28,7 @@ namespace Scrpts
             MirrorSystem.OnPickUpMirror += OnObjectSelected;
             LaserSystem.OnPickUpLaser += OnObjectSelected;
             // Seeds the custom rotation sequence with two equal steps; the first custom press then
-            // yields 9.2 and the sequence alternates pairs, as in 9.2, 13.3, 13.3, 9.2, 9.2...
+            // yields 9.2 and the sequence alternates pairs, as in 9.2, 9.2, 13.3, 13.3, 9.2...
             LastRotations = new List<double> { 13.3, 13.3 };
         }
 
